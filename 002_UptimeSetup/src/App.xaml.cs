@@ -1,0 +1,9 @@
+namespace UptimeSetup
+{
+    /// <summary>
+    /// Logica di interazione per App.xaml
+    /// </summary>
+    public partial class App : System.Windows.Application
+    {
+    }
+}
