@@ -77,7 +77,7 @@ namespace SolvaRia
                 if (!createdNew)
                 {
                     // Another instance is already running in the tray — inform the user and exit
-                    MessageBox.Show("Uptime è già in esecuzione nell'area delle notifiche (System Tray).", "Uptime", MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBox.Show(LocalizationEngine.Current.AlreadyRunningNotice, "Uptime", MessageBoxButton.OK, MessageBoxImage.Information);
                     Shutdown();
                     return;
                 }
