@@ -139,10 +139,11 @@ namespace SolvaRia
         public static (TimeSpan Uptime, DateTime BootTime) GetPersonalBest()
         {
             var uptime = UptimeHelper.GetUptime();
-            var data = GetData(UptimeHelper.GetBootTime());
+            var bootTime = DateTime.Now - uptime;
+            var data = GetData(bootTime);
             if (uptime.TotalSeconds > data.BestUptimeSeconds)
             {
-                return (uptime, UptimeHelper.GetBootTime());
+                return (uptime, bootTime);
             }
             return (TimeSpan.FromSeconds(data.BestUptimeSeconds), data.BestBootTime);
         }
