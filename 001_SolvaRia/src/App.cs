@@ -243,7 +243,16 @@ namespace SolvaRia
                 var up = UptimeHelper.GetUptime();
                 var boot = UptimeHelper.GetBootTime();
                 var text = UptimeHelper.FormatClipboardCopy(up, boot);
-                System.Windows.Clipboard.SetText(text);
+                // Clipboard.SetText throws while another process holds the clipboard open; the
+                // copy is skipped then, since an unhandled exception would end the tray process.
+                try
+                {
+                    System.Windows.Clipboard.SetText(text);
+                }
+                catch
+                {
+                    // Ignore clipboard exceptions
+                }
             };
             _trayContextMenu.Items.Add(_copyMenuItem);
 
