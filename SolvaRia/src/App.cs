@@ -208,12 +208,12 @@ namespace SolvaRia
             var dangerMenuItemStyle = TryFindResource("FluentTrayMenuItemDangerStyle") as Style;
             var separatorStyle = TryFindResource("FluentTraySeparatorStyle") as Style;
 
-            var layout = LocalizationEngine.Current;
+            var lang = LocalizationEngine.Current;
 
             // 1. Apri
             _showMenuItem = new MenuItem
             {
-                Header = layout.ShowMenu,
+                Header = lang.ShowMenu,
                 FontWeight = FontWeights.SemiBold,
                 Style = menuItemStyle,
                 Icon = new SymbolIcon
@@ -229,7 +229,7 @@ namespace SolvaRia
             // 2. Copia Uptime
             _copyMenuItem = new MenuItem
             {
-                Header = layout.CopyMenu,
+                Header = lang.CopyMenu,
                 Style = menuItemStyle,
                 Icon = new SymbolIcon
                 {
@@ -283,7 +283,7 @@ namespace SolvaRia
             // 4. Avvio con Windows
             _startupMenuItem = new MenuItem
             {
-                Header = layout.StartupOption,
+                Header = lang.StartupOption,
                 IsCheckable = true,
                 IsChecked = UptimeHelper.IsRunAtStartup(),
                 Style = menuItemStyle,
@@ -310,7 +310,7 @@ namespace SolvaRia
             // 5. Esci
             _exitMenuItem = new MenuItem
             {
-                Header = layout.ExitMenu,
+                Header = lang.ExitMenu,
                 Style = dangerMenuItemStyle,
                 Icon = new SymbolIcon
                 {
@@ -378,12 +378,12 @@ namespace SolvaRia
 
         private void UpdateLocalizedTray()
         {
-            var layout = LocalizationEngine.Current;
+            var lang = LocalizationEngine.Current;
 
-            if (_showMenuItem != null) _showMenuItem.Header = layout.ShowMenu;
-            if (_copyMenuItem != null) _copyMenuItem.Header = layout.CopyMenu;
-            if (_startupMenuItem != null) _startupMenuItem.Header = layout.StartupOption;
-            if (_exitMenuItem != null) _exitMenuItem.Header = layout.ExitMenu;
+            if (_showMenuItem != null) _showMenuItem.Header = lang.ShowMenu;
+            if (_copyMenuItem != null) _copyMenuItem.Header = lang.CopyMenu;
+            if (_startupMenuItem != null) _startupMenuItem.Header = lang.StartupOption;
+            if (_exitMenuItem != null) _exitMenuItem.Header = lang.ExitMenu;
 
             UpdateTrayTooltip();
         }

@@ -534,12 +534,11 @@ namespace SolvaRia
                 };
 
                 // Switch language directly with smooth animation closure
-                var targetLang = lang;
                 row.MouseLeftButtonUp += (s, ev) =>
                 {
                     // Setting Current is expected to raise OnLanguageChanged, which relabels this
                     // window before the picker finishes closing.
-                    LocalizationEngine.Current = targetLang;
+                    LocalizationEngine.Current = lang;
                     CloseLanguagePickerAnimated(); // Close the picker after picking
                 };
 

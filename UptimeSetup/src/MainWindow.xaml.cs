@@ -392,12 +392,11 @@ namespace UptimeSetup
 
                 // Selecting a language raises OnLanguageChanged through the Current setter. The
                 // open list is not rebuilt here; it is rebuilt when the picker is opened next.
-                var targetLang = lang;
                 // The Preview (tunnelling) event fires on the row even when the press lands on a
                 // child text block.
                 border.PreviewMouseLeftButtonDown += (s, ev) =>
                 {
-                    SetupLocalization.Current = targetLang;
+                    SetupLocalization.Current = lang;
                     ViewLanguage.Visibility = Visibility.Collapsed;
                 };
 
